@@ -259,6 +259,7 @@ public class MP_Mode : MonoBehaviour
 					{
 						enemyCheckpoints [i].active = false;
 				}
+						isTimer_WaitPlayer = false;
 						setGameState (GameState.WaitTimer);
 						LevelController.instance.RespCar ();
 						break;
@@ -473,7 +474,7 @@ public class MP_Mode : MonoBehaviour
 	}
 
 
-	public void setBang(int action, Vector3 pos, bool isView)
+	public void setBang(int action, Vector3 pos, bool isView = false)
 	{
 		if (isView)
 		{
@@ -568,8 +569,7 @@ public class MP_Mode : MonoBehaviour
 	}
 	/// <summary>
 	/// The input is in seconds. It is scaled to ms and then back, and negative input returns "-".
-	/// Example: 125 gives "00:02:05". Hours only appear once min is over 60, so exactly 60 minutes
-	/// shows as "00:00:" plus seconds.
+	/// Example: 125 gives "00:02:05" and 3600 gives "01:00:00".
 	/// </summary>
 	public static string getTimeText(long sec_, bool isDay = false)
 	{
@@ -589,7 +589,7 @@ public class MP_Mode : MonoBehaviour
 			hour = hour - day*24;
 			if (day < 1)
 			{
-				if (min > 60)
+				if (min >= 60)
 				{
 					if (sec % 60 < 10)
 					{
@@ -621,7 +621,7 @@ public class MP_Mode : MonoBehaviour
 					}
 				} else
 				{
-					if (sec > 60)
+					if (sec >= 60)
 					{
 						if (sec % 60 < 10)
 						{
@@ -660,7 +660,7 @@ public class MP_Mode : MonoBehaviour
 			}
 			else
 			{
-				if (min > 60)
+				if (min >= 60)
 				{
 					if (sec % 60 < 10)
 					{
@@ -692,7 +692,7 @@ public class MP_Mode : MonoBehaviour
 					}
 				} else
 				{
-					if (sec > 60)
+					if (sec >= 60)
 					{
 						if (sec % 60 < 10)
 						{
@@ -733,7 +733,7 @@ public class MP_Mode : MonoBehaviour
 		} else
 		{
 			
-			if (min > 60)
+			if (min >= 60)
 			{
 				if (sec % 60 < 10)
 				{
@@ -765,7 +765,7 @@ public class MP_Mode : MonoBehaviour
 				}
 			} else
 			{
-				if (sec > 60)
+				if (sec >= 60)
 				{
 					if (sec % 60 < 10)
 					{

@@ -56,9 +56,7 @@ public class MP_UI : MonoBehaviour {
 		sliderEnemy.maxValue = distMax;
 		sliderMe.maxValue = distMax;
 
-		// The fallback here is 999, while click_NextRace and GetTicketAds use 3, so with no saved
-		// key the label and the real count disagree.
-		countTicketsText.text = "" + ObscuredTypes.ObscuredPrefs.GetInt ("tickets", 999);
+		countTicketsText.text = "" + ObscuredTypes.ObscuredPrefs.GetInt ("tickets", 3);
     }
 
 	public void GetTicketAds()

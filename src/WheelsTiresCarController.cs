@@ -47,6 +47,14 @@ public class WheelsTiresCarController : MonoBehaviour {
 
 	public void Set()
 	{
+		int diskGive = ObscuredPrefs.GetInt (name + "disk");
+		int tireGive = ObscuredPrefs.GetInt (name + "tire");
+		foreach (DiskTire dt in GetComponentsInChildren<DiskTire> ()) {
+			for (int i = 0; i < dt.disks.Length; i++)
+				dt.disks [i].SetActive (i == diskGive);
+			for (int i = 0; i < dt.tires.Length; i++)
+				dt.tires [i].SetActive (i == tireGive);
+		}
 	}
 
 	void Update()

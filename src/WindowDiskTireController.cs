@@ -22,6 +22,7 @@ public class WindowDiskTireController : MonoBehaviour {
             }
             DiskTire dt = WheelsTiresCarController.instance.wheel.GetComponent<DiskTire>();
             if (dt.disks.Length == 0) {
+                listDisk.gameObject.SetActive(false);
             }
             else {
                 listDisk.gameObject.SetActive(true);
@@ -32,8 +33,8 @@ public class WindowDiskTireController : MonoBehaviour {
                     wt.count = i;
                     // Type 0 marks a disk row and type 1 a tire row.
                     wt.type = 0;
-                    item.price = (i + 1) * 1500;
-                    item.priceText.text =string.Empty+ item.price;
+                    wt.price = (i + 1) * 1500;
+                    wt.priceText.text =string.Empty+ wt.price;
                     Debug.Log(RCC_CarControllerV3.instance.gameObject.name+"diskOpen"+i);
                     // Ownership is stored per car object name and index, for example the car name
                     // followed by "diskOpen2".
@@ -57,8 +58,8 @@ public class WindowDiskTireController : MonoBehaviour {
                     wt.icon.sprite = dt.iconsTires[i];
                     wt.count = i;
                     wt.type = 1;
-                    item.price = (i + 1) * 1000;
-                    item.priceText.text =string.Empty+ item.price;
+                    wt.price = (i + 1) * 1000;
+                    wt.priceText.text =string.Empty+ wt.price;
                     if (ObscuredPrefs.GetBool(RCC_CarControllerV3.instance.gameObject.name+ "tireOpen" + i)) {
                         wt.buttonBuy.SetActive(false);
                     }

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Block : MonoBehaviour {
+	public Transform pointLeft, pointRight;
+}
