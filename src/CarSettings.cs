@@ -22,11 +22,11 @@ public class CarSettings : MonoBehaviour {
 		winchLevel = ObscuredPrefs.GetInt ("winch" + car);
 		fuelLevel = ObscuredPrefs.GetInt ("fuel" + car);
 		RCC_CarControllerV3 rcc = GetComponent<RCC_CarControllerV3>();
-		rcc.maxspeed = baseSpeed * (1f + 0.05f * speedLevel);
-		rcc.engineTorque = basePower * (1f + 0.05f * powerLevel);
-		fuelMax = baseFuel * (1f + 0.05f * fuelLevel);
+		rcc.maxspeed = baseSpeed + baseSpeed * (0.05f * speedLevel);
+		rcc.engineTorque = basePower + basePower * (0.05f * powerLevel);
+		fuelMax = baseFuel + baseFuel * (0.05f * fuelLevel);
 		rcc.fuelMax = fuelMax;
 		rcc.fuel = fuelMax;
-		GetComponent<Winch>().power = baseWinch * (1f + 0.05f * winchLevel);
+		GetComponent<Winch>().power = baseWinch + baseWinch * (0.05f * winchLevel);
 	}
 }
