@@ -48,6 +48,7 @@ public class LevelPanelController : MonoBehaviour {
 			bntPlay.SetActive(true);
 			record.text = "" + ObscuredPrefs.GetInt("record" + nameScene) + " m.";
 			UI_Garage_controller.instance.moneyText.text =  "" + ObscuredPrefs.GetInt("money",0);
+			UI_Garage_controller.instance.money = ObscuredPrefs.GetInt("money",0);
 			
 			//Облачное сохранение
 			if(GPS.instance && GPS.instance.Authenticated)

@@ -23,6 +23,7 @@ public abstract class GameTest : IDisposable
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.Save();
 		UnityEngine.Random.InitState(7);
+		Screen.SetResolution(1920, 1080, true);
 		Console.SetError(log);
 	}
 
