@@ -45,6 +45,9 @@ public class LevelController : MonoBehaviour {
 			crash_bot = false;
 			setBot (true);
 		}
+		// The bot drives only while the race lets the player's car drive.
+		if (carGO_bot)
+			carGO_bot.GetComponent<RCC_CarControllerV3>().enabled = (bool)car && car.enabled;
 	}
 
 	// In a room the car is spawned anew each time (the old one may already be on its way out), and

@@ -75,6 +75,7 @@ public class MenuTests : GameTest
 		Assert.True(Shown("level_1/btnPlay") && !Shown("level_1/btnBuy") && Shown("level_2/btnBuy") && !Shown("level_2/btnPlay"));
 		Run("click level_2 LevelPanelController.Buy");
 		Assert.Equal(new[] { 2000, 1 }, new[] { Pref("money"), Pref("openlevel_2") });
+		Assert.Equal("2000", Text("UI/money"));
 		Assert.True(Shown("level_2/btnPlay") && !Shown("level_2/btnBuy"));
 		Assert.Equal("40/1/0/0/0", GPS.instance.cloud);
 		Go("level_2").GetComponent<LevelPanelController>().Play();
