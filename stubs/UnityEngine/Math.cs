@@ -103,13 +103,9 @@ namespace UnityEngine
 
 		public static Color white => new Color(1f, 1f, 1f);
 
-		public static Color black => new Color(0f, 0f, 0f);
-
 		public static Color gray => new Color(0.5f, 0.5f, 0.5f);
 
 		public static Color red => new Color(1f, 0f, 0f);
-
-		public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f);
 
 		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 	}
@@ -122,8 +118,6 @@ namespace UnityEngine
 		public static int RoundToInt(float f) => (int)Math.Round(f);
 
 		public static float Clamp(float value, float min, float max) => value < min ? min : (value > max ? max : value);
-
-		public static int Clamp(int value, int min, int max) => value < min ? min : (value > max ? max : value);
 
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp(t, 0f, 1f);
 

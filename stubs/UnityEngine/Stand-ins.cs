@@ -47,11 +47,6 @@ namespace UnityEngine
 			Console.Error.WriteLine("[Log] " + message);
 		}
 
-		public static void LogWarning(object message)
-		{
-			Console.Error.WriteLine("[Warning] " + message);
-		}
-
 		public static void LogError(object message)
 		{
 			Console.Error.WriteLine("[Error] " + message);
@@ -59,7 +54,7 @@ namespace UnityEngine
 	}
 
 	// Kept in memory; Save() writes PlayerPrefs.txt in the working directory, read at the first access.
-	// One line per key: key, a type letter (i, f or s) and the value, separated by tabs.
+	// One line per key: key, a type letter (i or s) and the value, separated by tabs.
 	public static class PlayerPrefs
 	{
 		const string FileName = "PlayerPrefs.txt";
@@ -96,27 +91,12 @@ namespace UnityEngine
 			Data[key] = value;
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
-			=> Data.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-
-		public static void SetFloat(string key, float value)
-		{
-			Data[key] = value;
-		}
-
 		public static string GetString(string key, string defaultValue = "")
 			=> Data.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 
 		public static void SetString(string key, string value)
 		{
 			Data[key] = value ?? "";
-		}
-
-		public static bool HasKey(string key) => Data.ContainsKey(key);
-
-		public static void DeleteKey(string key)
-		{
-			Data.Remove(key);
 		}
 
 		public static void DeleteAll()
@@ -129,7 +109,7 @@ namespace UnityEngine
 			StringBuilder text = new StringBuilder();
 			foreach (KeyValuePair<string, object> pair in Data)
 			{
-				string type = pair.Value is int ? "i" : (pair.Value is float ? "f" : "s");
+				string type = pair.Value is int ? "i" : "s";
 				text.Append(Escape(pair.Key)).Append('\t').Append(type).Append('\t').Append(Escape(Format(pair.Value))).Append('\n');
 			}
 			System.IO.File.WriteAllText(FileName, text.ToString());
@@ -149,15 +129,12 @@ namespace UnityEngine
 				string value = Unescape(parts[2]);
 				if (parts[1] == "i")
 					data[key] = int.Parse(value, CultureInfo.InvariantCulture);
-				else if (parts[1] == "f")
-					data[key] = float.Parse(value, CultureInfo.InvariantCulture);
 				else
 					data[key] = value;
 			}
 		}
 
-		static string Format(object value)
-			=> value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(value, CultureInfo.InvariantCulture);
+		static string Format(object value) => Convert.ToString(value, CultureInfo.InvariantCulture);
 
 		static string Escape(string s)
 			=> s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
