@@ -77,7 +77,7 @@ public static class Commands
 					Tree(g.transform, 1, s);
 			return s.ToString();
 		case "get":
-			return "  = " + Format(Get(Find(Arg(a, 1)), Arg(a, 2))) + "\n";
+			return "  = " + Format(a.Length == 2 ? Static(Arg(a, 1)) : Get(Find(Arg(a, 1)), Arg(a, 2))) + "\n";
 		case "prefs":
 			return string.Concat(PlayerPrefs.All.OrderBy(p => p.Key, StringComparer.Ordinal).Select(p => "  " + p.Key + " = " + p.Value + "\n"));
 		}
@@ -173,6 +173,19 @@ public static class Commands
 		throw new Exception(c.GetType().Name + " has no member " + name);
 	}
 
+	/// <summary>A static field or property of an engine class, "RenderSettings.fogEndDistance".</summary>
+	static object Static(string target)
+	{
+		int dot = target.LastIndexOf('.');
+		Type t = typeof(GameObject).Assembly.GetType("UnityEngine." + target.Substring(0, Math.Max(dot, 0)));
+		string name = target.Substring(dot + 1);
+		FieldInfo f = t?.GetField(name, All);
+		PropertyInfo p = t?.GetProperty(name, All);
+		if (f == null && p == null)
+			throw new Exception("no static member " + target);
+		return f != null ? f.GetValue(null) : p.GetValue(null);
+	}
+
 	static string Format(object v)
 	{
 		if (v is UnityEngine.Object u)
@@ -181,6 +194,8 @@ public static class Commands
 			return "null";
 		if (v is IEnumerable e && !(v is string))
 			return "[" + string.Join(", ", e.Cast<object>().Select(Format)) + "]";
+		if (v.GetType().IsValueType && v.ToString() == v.GetType().FullName)
+			return "{" + string.Join(", ", v.GetType().GetFields().Select(f => f.Name + "=" + Format(f.GetValue(v)))) + "}";
 		return Convert.ToString(v, CultureInfo.InvariantCulture);
 	}
 

@@ -75,6 +75,7 @@ public class LevelController : MonoBehaviour {
 		carGO_bot = PhotonNetwork.Instantiate (MP_Connect.instance.getRandomCar ().name, atCheckPoint ? lastCheckPoint_bot : resp_2.position, resp_2.rotation, 0);
 		carGO_bot.GetComponent<MP_Sync>().isBot = true;
 		carGO_bot.GetComponent<RCC_CarControllerV3>().isBot = true;
+		carGO_bot.GetComponent<RCC_CarControllerV3>().enabled = (bool)car && car.enabled;
 	}
 
 	public void LastCP()

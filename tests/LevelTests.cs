@@ -41,6 +41,11 @@ public class LevelTests : GameTest
 		Assert.True(m > 1000);
 		Assert.Equal(new[] { m + " m.", m + " m.", m + "", m / 10 + "" }, new[] { "curResult", "sumDist", "reward", "rewardExp" }.Select(Text));
 		Assert.Equal(new[] { m, m, m, m / 10, 100 }, new[] { "record", "sumDist", "money", "exp", "fuelTaskprogress" }.Select(k => PlayerPrefs.GetInt(k)));
+		// a fuel upgrade (a 150 tank) drives further
+		PlayerPrefs.SetInt("fuel0", 10);
+		UnityEngine.SceneManagement.SceneManager.LoadScene("level_1");
+		Run("wait 0.1", "press gas", "wait 93");
+		Assert.True(PlayerPrefs.GetInt("recordlevel_1") > m * 1.4);
 	}
 
 	[Fact]
@@ -113,13 +118,15 @@ public class LevelTests : GameTest
 	{
 		Scene("level_1");
 		Winch w = Go("player").GetComponent<Winch>();
-		Run("click UI UI_Controller.Winch", Tap(10, -1), "wait 1");
+		Run("click UI UI_Controller.Winch", Tap(10, -1), "wait 4");
 		Assert.True(w.goWingh && Shown("winchClose") && !Shown("winch"));
 		Assert.Equal(new Vector3(10, -1, 0), w.winch.GetPosition(1));
-		Assert.True(Go("player").transform.position.x > 0);
+		// pulled from rest toward the anchor, along the ground
+		Assert.InRange(Go("player").transform.position.x, 3f, 10f);
+		Assert.Equal(1f, Go("player").transform.position.y);
 		Run("click UI UI_Controller.CloseWinch");
 		Assert.False(w.goWingh || Shown("winchClose"));
-		Run("click UI UI_Controller.Winch", Tap(20, -1), "wait 0.1");
+		Run("click UI UI_Controller.Winch", Tap(25, -1), "wait 0.1");
 		Assert.False(w.goWingh);
 		Assert.True(Shown("winch"));
 		Run("click UI UI_Controller.Winch", Tap(-5, -1), "wait 0.1");
@@ -148,6 +155,10 @@ public class LevelTests : GameTest
 		Assert.False(d.mr.enabled || d.mc.enabled);
 		Assert.True(d.destr.isPlaying);
 		Assert.Equal("break", d.audio.clip.name);
+		// a broken prop has no collider to hit
+		d.audio.clip = null;
+		Run("touch prop player");
+		Assert.Null(d.audio.clip);
 		d.transform.position = new Vector3(70, 3, 0);
 		Run("click UI UI_Controller.Restart");
 		Assert.True(d.mr.enabled && d.mc.enabled);
@@ -159,7 +170,7 @@ public class LevelTests : GameTest
 	{
 		Scene("level_1");
 		Run("touch dirt wheelFR");
-		Assert.Equal(8f, Go("wheelFR").GetComponent<WheelCollider>().forwardFriction.stiffness);
+		Assert.Contains("stiffness=8}", Run("get wheelFR WheelCollider.forwardFriction"));
 		Assert.Equal(0f, Go("wheelRR").GetComponent<WheelCollider>().forwardFriction.stiffness);
 	}
 
@@ -168,7 +179,7 @@ public class LevelTests : GameTest
 	{
 		Scene("level_1");
 		Assert.Equal("skySunny", RenderSettings.skybox.name);
-		Assert.Equal(500f, RenderSettings.fogEndDistance);
+		Assert.Contains("  = 500\n", Run("get RenderSettings.fogEndDistance"));
 		Go("player").transform.position = new Vector3(400, 1, 0);
 		Run("wait 1");
 		Assert.InRange(RenderSettings.fogEndDistance, 41f, 400f);

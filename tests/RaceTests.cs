@@ -27,7 +27,9 @@ public class RaceTests : GameTest
 		Assert.False(Go("player").GetComponent<RCC_CarControllerV3>().enabled);
 		Run("wait 30.1");
 		Assert.True(Go("bot") && Shown("timer/t25") && !Shown("waitPlayer"));
-		Run("wait 26", "press gas", "wait 2");
+		Run("wait 20");
+		Assert.Equal(Go("resp_2").transform.position, Go("bot").transform.position);
+		Run("wait 6", "press gas", "wait 2");
 		Assert.True(Go("player").GetComponent<RCC_CarControllerV3>().enabled && Shown("mpHUD") && !Shown("timer"));
 		Assert.Equal((int)Go("player").transform.position.x + " m.", Text("distMe"));
 		Assert.Equal(Go("bot").transform.position.x, Go("sliderEnemy").GetComponent<Slider>().value);

@@ -1,11 +1,12 @@
 // Stand-in for the car-physics asset's RCC_CarControllerV3 (as the game extended it with fuel, isBot
-// and instance), not the real thing: the car drives along +x through its Rigidbody.
+// and instance), not the real thing: the car drives along +x on the ground through its Rigidbody;
+// coasting loses less speed than the weakest winch pull gives, and the tank empties at its own rate.
 using UnityEngine;
 
 public class RCC_CarControllerV3 : MonoBehaviour
 {
 	public static RCC_CarControllerV3 instance;
-	public float fuel = 100f, fuelMax = 100f;
+	public float fuel = 100f, fuelMax = 100f, fuelPerSecond = 100f / 60f;
 	public float gasInput, brakeInput, leftInput, rightInput, handbrakeInput;
 	public float speed, maxspeed = 100f, engineTorque = 200f;
 	public bool isBot;
@@ -29,10 +30,10 @@ public class RCC_CarControllerV3 : MonoBehaviour
 		if (brakeInput > 0f || handbrakeInput > 0f)
 			speed -= 60f * System.Math.Max(brakeInput, handbrakeInput) * dt;
 		else if (gasInput <= 0f || fuel <= 0f)
-			speed -= 5f * dt;
+			speed -= 2f * dt;
 		speed = System.Math.Max(0f, speed);
-		fuel -= fuelMax / 60f * gasInput * dt;
+		fuel -= fuelPerSecond * gasInput * dt;
 		if (rb)
-			rb.velocity = new Vector3(speed / 3.6f, rb.velocity.y, rb.velocity.z);
+			rb.velocity = new Vector3(speed / 3.6f, 0f, rb.velocity.z);
 	}
 }

@@ -37,11 +37,11 @@ namespace UnityEngine
 			Input.down = Input.tapped;
 			Input.tapped = false;
 			RunStarts();
+			Run("FixedUpdate");
 			foreach (GameObject go in SceneObjects())
 				foreach (Component c in go.components.ToArray())
 					if (c is Rigidbody r && !r.isKinematic && !r.destroyed && go.activeInHierarchy)
 						go.transform.position += r.velocity * Time.deltaTime;
-			Run("FixedUpdate");
 			Run("Update");
 			RunInvokes();
 			RunDestroys();
@@ -52,7 +52,9 @@ namespace UnityEngine
 
 		public static void Contact(GameObject obj, GameObject other)
 		{
-			Collider col = other.GetComponent<Collider>();
+			Collider col = other.GetComponent<Collider>(), own = obj.GetComponent<Collider>();
+			if ((col && !col.enabled) || (own && !own.enabled))
+				return;
 			Send(obj, "OnTriggerEnter", col);
 			Send(obj, "OnTriggerStay", col);
 			Send(obj, "OnCollisionEnter", new Collision { gameObject = other, collider = col });
