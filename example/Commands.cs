@@ -77,7 +77,7 @@ public static class Commands
 					Tree(g.transform, 1, s);
 			return s.ToString();
 		case "get":
-			return "  = " + Format(a.Length == 2 ? Static(Arg(a, 1)) : Get(Find(Arg(a, 1)), Arg(a, 2))) + "\n";
+			return "  = " + Format(a.Length == 2 ? Get(null, a[1]) : Get(Find(Arg(a, 1)), Arg(a, 2))) + "\n";
 		case "prefs":
 			return string.Concat(PlayerPrefs.All.OrderBy(p => p.Key, StringComparer.Ordinal).Select(p => "  " + p.Key + " = " + p.Value + "\n"));
 		}
@@ -157,12 +157,15 @@ public static class Commands
 		return m.ReturnType == typeof(void) ? null : "  = " + Format(r) + "\n";
 	}
 
+	/// <summary>A member of OBJECT's component, or with no OBJECT a static member of an engine class ("RenderSettings.fogEndDistance").</summary>
 	static object Get(GameObject go, string target)
 	{
 		int dot = target.LastIndexOf('.');
-		Component c = Comp(go, target.Substring(0, Math.Max(dot, 0)));
+		string owner = target.Substring(0, Math.Max(dot, 0));
+		Component c = go ? Comp(go, owner) : null;
+		Type type = go ? c.GetType() : typeof(GameObject).Assembly.GetType("UnityEngine." + owner);
 		string name = target.Substring(dot + 1);
-		for (Type t = c.GetType(); t != null; t = t.BaseType) {
+		for (Type t = type; t != null; t = t.BaseType) {
 			FieldInfo f = t.GetField(name, All | BindingFlags.DeclaredOnly);
 			if (f != null)
 				return f.GetValue(c);
@@ -170,20 +173,7 @@ public static class Commands
 			if (p != null)
 				return p.GetValue(c);
 		}
-		throw new Exception(c.GetType().Name + " has no member " + name);
-	}
-
-	/// <summary>A static field or property of an engine class, "RenderSettings.fogEndDistance".</summary>
-	static object Static(string target)
-	{
-		int dot = target.LastIndexOf('.');
-		Type t = typeof(GameObject).Assembly.GetType("UnityEngine." + target.Substring(0, Math.Max(dot, 0)));
-		string name = target.Substring(dot + 1);
-		FieldInfo f = t?.GetField(name, All);
-		PropertyInfo p = t?.GetProperty(name, All);
-		if (f == null && p == null)
-			throw new Exception("no static member " + target);
-		return f != null ? f.GetValue(null) : p.GetValue(null);
+		throw new Exception((type?.Name ?? owner) + " has no member " + name);
 	}
 
 	static string Format(object v)
