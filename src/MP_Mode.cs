@@ -78,8 +78,7 @@ public class MP_Mode : MonoBehaviour
 		// before it spawns the bot.
 		timerMax_WaitPlayer = 30;
 
-		// The handler is added on every Awake and never removed, so it can keep firing after this
-		// object is destroyed. OnSceneLoaded checks "this" for that reason.
+		// The handler is added on every Awake and removed in OnDestroy.
 		SceneManager.sceneLoaded+= OnSceneLoaded;
 
 
@@ -95,6 +94,12 @@ public class MP_Mode : MonoBehaviour
 		Debug.LogError("MP_Mode Start");
 		UI_Controller.instance.buttonWinch.SetActive(false);
 		Invoke ("initLoad", 0.1f);
+	}
+
+	void OnDestroy()
+	{
+		SceneManager.sceneLoaded-= OnSceneLoaded;
+		PhotonNetwork.OnEventCall-= this.OnEventHandler;
 	}
 
 	void OnSceneLoaded(Scene scene, LoadSceneMode mode)
@@ -243,8 +248,7 @@ public class MP_Mode : MonoBehaviour
 
 	void OnEventHandler(byte eventCode, object content,int senderId)
 	{
-		// This guards against events that arrive after the component is destroyed, because the
-		// OnEventCall subscription is never removed.
+		// This guards against events that arrive after the component is destroyed.
 		if (!this || !gameObject)
 			return;
 		switch (eventCode) 

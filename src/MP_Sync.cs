@@ -35,9 +35,7 @@ public class MP_Sync : MonoBehaviour {
         }else
         {
             MP_UI.instance.sliderEnemy.value = transform.position.x - LevelController.instance.resp.position.x;
-			// The enemy label measures from resp_2 while its slider measures from resp, so the two
-			// can differ.
-			MP_UI.instance.txt_SliderEnemy.text = "" + (int)(transform.position.x - LevelController.instance.resp_2.position.x) + " m.";
+			MP_UI.instance.txt_SliderEnemy.text = "" + (int)(transform.position.x - LevelController.instance.resp.position.x) + " m.";
         }
 
 

@@ -49,9 +49,8 @@ public class MP_UI : MonoBehaviour {
 
     void Start()
     {
-		// The bar range is the straight-line distance from spawn to the finish, while the cars'
-		// progress is measured only along x.
-		distMax = Vector3.Distance (LevelController.instance.finish.position, LevelController.instance.resp.transform.position);
+		// The bar range is the distance from spawn to the finish along x, as the cars' progress is.
+		distMax = LevelController.instance.finish.position.x - LevelController.instance.resp.transform.position.x;
 		txt_DistMax.text = "" + Mathf.RoundToInt (distMax);
 		sliderEnemy.maxValue = distMax;
 		sliderMe.maxValue = distMax;

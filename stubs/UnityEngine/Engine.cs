@@ -228,8 +228,8 @@ namespace UnityEngine
 			{
 				if (c is MonoBehaviour b)
 					UpdateState(b);
+				Destroyed(c);
 				c.gameObject.components.Remove(c);
-				c.destroyed = true;
 			}
 			else
 				o.destroyed = true;
@@ -239,9 +239,17 @@ namespace UnityEngine
 		{
 			go.destroyed = true;
 			foreach (Component c in go.components)
-				c.destroyed = true;
+				Destroyed(c);
 			foreach (Transform child in go.transform.children)
 				MarkDestroyed(child.gameObject);
+		}
+
+		// OnDestroy goes to a behaviour that has woken.
+		static void Destroyed(Component c)
+		{
+			if (c is MonoBehaviour b && b.awoken)
+				Call(b, "OnDestroy");
+			c.destroyed = true;
 		}
 
 		static void LoadScene()
