@@ -87,7 +87,7 @@ public class GenarationLevel : MonoBehaviour
 		float x = RCC_CarControllerV3.instance.gameObject.transform.position.x;
 		// One block is added ahead of the car. For example, when countBlock is 2 and x passes 200,
 		// block 3 is placed at x=400.
-		if (x > (float)(100 * countBlock))
+		if (x > 100 * countBlock)
 		{
 			countBlock++;
 			SetBlock(countBlock);

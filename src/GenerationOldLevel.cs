@@ -80,7 +80,7 @@ public class GenerationOldLevel : MonoBehaviour
 		else
 		{
 			// Block i is placed at baseX + 100·i, so block 0 sits at the starting point itself.
-			gameObject.transform.position = new Vector3(baseX + (float)(100 * i), pointRight.position.y + y, baseZ);
+			gameObject.transform.position = new Vector3(baseX + 100 * i, pointRight.position.y + y, baseZ);
 		}
 		pointLeft = gameObject.GetComponent<Block>().pointLeft;
 		pointRight = gameObject.GetComponent<Block>().pointRight;
@@ -91,7 +91,7 @@ public class GenerationOldLevel : MonoBehaviour
 		float x = RCC_CarControllerV3.instance.gameObject.transform.position.x;
 		// Spawning is measured from baseX. For example, with baseX 50 and countBlock 2, a block
 		// spawns once x passes 250.
-		if (x > (float)(baseX + (float)(100 * countBlock)))
+		if (x > baseX + 100 * countBlock)
 		{
 			countBlock++;
 			SetBlock(countBlock);

@@ -199,7 +199,7 @@ public class MP_Connect : MonoBehaviour
     {
         // The int Range excludes maps.Length, so the index is always valid; the rounding does not
         // change it.
-        map = maps[Mathf.RoundToInt((float)UnityEngine.Random.Range(0, maps.Length))];
+        map = maps[Mathf.RoundToInt(UnityEngine.Random.Range(0, maps.Length))];
         Debug.LogError("JoinFailed " + codeAndMsg.ToStringFull());
         // "m" is listed as a lobby property so JoinRandomRoom can filter on it.
         RoomOptions roomOptions = new RoomOptions() { MaxPlayers = 2, CustomRoomProperties = new ExitGames.Client.Photon.Hashtable() { { "m", map } }, CustomRoomPropertiesForLobby = new string[] { "m" }, IsOpen = true, IsVisible = true };
@@ -231,7 +231,7 @@ public class MP_Connect : MonoBehaviour
 	//получить случайную машину
     public GameObject getRandomCar()
     {
-        return prefabCars[Mathf.RoundToInt((float)UnityEngine.Random.Range(0, prefabCars.Length))];
+        return prefabCars[Mathf.RoundToInt(UnityEngine.Random.Range(0, prefabCars.Length))];
     }
 
 	//генерируем строку рандомную

@@ -40,7 +40,7 @@ public class ResolutionController : MonoBehaviour
         }
         else
         {
-            Screen.SetResolution((int)(w * 1), (int)(h * 1), true);
+            Screen.SetResolution(w * 1, h * 1, true);
         }
     }
 

@@ -160,8 +160,8 @@ public class UI_Controller : MonoBehaviour {
 		RCC_CarControllerV3.instance.brakeInput = 0f;
 		// A networked car is removed for every client through PhotonNetwork.Destroy instead of a
 		// local Destroy.
-		if (PhotonNetwork.connectedAndReady && (bool)((Component)RCC_CarControllerV3.instance).GetComponent<PhotonView> ()) {
-			PhotonNetwork.Destroy (((Component)RCC_CarControllerV3.instance).GetComponent<PhotonView> ());
+		if (PhotonNetwork.connectedAndReady && (bool)RCC_CarControllerV3.instance.GetComponent<PhotonView> ()) {
+			PhotonNetwork.Destroy (RCC_CarControllerV3.instance.GetComponent<PhotonView> ());
 		}
 }
 
@@ -203,8 +203,8 @@ public class UI_Controller : MonoBehaviour {
 	public void CloseWinch()
 	{
 		if ((bool)RCC_CarControllerV3.instance) {
-			((Component)RCC_CarControllerV3.instance).GetComponent<Winch>().goWingh = false;
-			((Component)RCC_CarControllerV3.instance).GetComponent<Winch>().can = false;
+			RCC_CarControllerV3.instance.GetComponent<Winch>().goWingh = false;
+			RCC_CarControllerV3.instance.GetComponent<Winch>().can = false;
 		}
 		buttonWinch.SetActive(true);
 		buttonWinchClose.SetActive(false);
@@ -213,7 +213,7 @@ public class UI_Controller : MonoBehaviour {
 
 	public void Winch()
 	{
-		((Component)RCC_CarControllerV3.instance).GetComponent<Winch>().can = true;
+		RCC_CarControllerV3.instance.GetComponent<Winch>().can = true;
 		buttonWinch.SetActive(false);
 	}
 
@@ -262,7 +262,7 @@ public class UI_Controller : MonoBehaviour {
 
 		// Distance is the straight-line distance from the respawn point, truncated to whole
 		// metres.
-		dist.text =  string.Empty + (int)Vector3.Distance (((Component)RCC_CarControllerV3.instance).gameObject.transform.position, LevelController.instance.resp.position) + " m.";
+		dist.text =  string.Empty + (int)Vector3.Distance (RCC_CarControllerV3.instance.gameObject.transform.position, LevelController.instance.resp.position) + " m.";
 			if (RCC_CarControllerV3.instance.fuel < 0)
 				endFuel = true;
 			else
@@ -284,12 +284,12 @@ public class UI_Controller : MonoBehaviour {
 				
 				// Only the owner of the view sends the RPC, so each car's end is announced once to
 				// all players.
-				if ((bool)((Component)RCC_CarControllerV3.instance).GetComponent<PhotonView> () && ((Component)RCC_CarControllerV3.instance).GetComponent<PhotonView> ().isMine) {
-					PhotonNetwork.RPC (((Component)RCC_CarControllerV3.instance).GetComponent<PhotonView> (), "bang", 
+				if ((bool)RCC_CarControllerV3.instance.GetComponent<PhotonView> () && RCC_CarControllerV3.instance.GetComponent<PhotonView> ().isMine) {
+					PhotonNetwork.RPC (RCC_CarControllerV3.instance.GetComponent<PhotonView> (), "bang", 
 						PhotonTargets.All,
 						false, new object[1] {
 
-							new int[2] {  ((Component)RCC_CarControllerV3.instance).GetComponent<PhotonView>().viewID, 4 } 
+							new int[2] {  RCC_CarControllerV3.instance.GetComponent<PhotonView>().viewID, 4 } 
 
 
 						});
@@ -297,9 +297,7 @@ public class UI_Controller : MonoBehaviour {
 
 			}
 
-			float lerpValue = 0f;
-
-			lerpValue = RCC_CarControllerV3.instance.fuel;
+			float lerpValue = RCC_CarControllerV3.instance.fuel;
 
 			// Negative fuel is clamped to 0 so the needle never swings past the empty mark.
 			if (RCC_CarControllerV3.instance.fuel < 0)

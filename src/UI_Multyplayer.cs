@@ -72,7 +72,7 @@ public class UI_Multyplayer : MonoBehaviour {
 	public void AddTickets()
 	{
 		if (AdsManager.instance.adsReady) {
-			if ((bool)(Object)GoogleAnalyticsV4.instance)
+			if ((bool)GoogleAnalyticsV4.instance)
 				GoogleAnalyticsV4.instance.LogEvent ("game", "mp", "ad", 1);
 			countTickets = ObscuredPrefs.GetInt ("tickets", 3);
 			// Two tickets are stored before the rewarded ad plays, so they are kept whether or not

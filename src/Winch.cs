@@ -28,7 +28,7 @@ public class Winch : MonoBehaviour {
 			winch.SetPosition (0, beginWinch.position);
 			winch.SetPosition (1, position);
 			if ((bool)RCC_CarControllerV3.instance && rg == null) { 
-				rg = ((Component)RCC_CarControllerV3.instance).gameObject.GetComponent<Rigidbody>();	
+				rg = RCC_CarControllerV3.instance.gameObject.GetComponent<Rigidbody>();	
 			}
 			// Pulls the car body toward the anchor with a constant force of power along that
 			// direction, applied at the anchor point.
