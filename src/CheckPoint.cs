@@ -34,13 +34,13 @@ public class CheckPoint : MonoBehaviour
 				Debug.LogError("4");
 				// The payload is the car's view ID and an outcome code: 1 for the end area, 3 for
 				// a fall, and 0 otherwise.
-				int[] array = new int[2] { other.transform.root.GetComponent<PhotonView>().viewID, 0 };
+				int[] payload = new int[2] { other.transform.root.GetComponent<PhotonView>().viewID, 0 };
 				if (EndArea)
 				{
-					array[1] = 1;
+					payload[1] = 1;
 					if ((bool)MP_Mode.instance)
 					{
-						PhotonNetwork.RPC(other.transform.root.GetComponent<PhotonView>(), "bang", PhotonTargets.All, false, array);
+						PhotonNetwork.RPC(other.transform.root.GetComponent<PhotonView>(), "bang", PhotonTargets.All, false, payload);
 					}
 					if ((bool)MP_Mode.instance)
 					{
@@ -50,21 +50,21 @@ public class CheckPoint : MonoBehaviour
 				}
 				else if (Fall)
 				{
-					array[1] = 3;
-					PhotonNetwork.RPC(other.transform.root.GetComponent<PhotonView>(), "bang", PhotonTargets.All, false, array);
+					payload[1] = 3;
+					PhotonNetwork.RPC(other.transform.root.GetComponent<PhotonView>(), "bang", PhotonTargets.All, false, payload);
 					return;
 				}
 			}
 			else if ((bool)other.transform.GetComponent<MP_Sync>() && other.transform.GetComponent<MP_Sync>().isBot)
 			{
 				Debug.LogError("alt 4");
-				int[] array2 = new int[2] { other.transform.root.GetComponent<PhotonView>().viewID, 0 };
+				int[] payload = new int[2] { other.transform.root.GetComponent<PhotonView>().viewID, 0 };
 				if (EndArea)
 				{
-					array2[1] = 1;
+					payload[1] = 1;
 					if ((bool)MP_Mode.instance)
 					{
-						PhotonNetwork.RPC(other.transform.root.GetComponent<PhotonView>(), "bang", PhotonTargets.All, false, array2);
+						PhotonNetwork.RPC(other.transform.root.GetComponent<PhotonView>(), "bang", PhotonTargets.All, false, payload);
 					}
 					if ((bool)MP_Mode.instance)
 					{
@@ -75,8 +75,8 @@ public class CheckPoint : MonoBehaviour
 				}
 				else if (Fall)
 				{
-					array2[1] = 3;
-					PhotonNetwork.RPC(other.transform.root.GetComponent<PhotonView>(), "bang", PhotonTargets.All, false, array2);
+					payload[1] = 3;
+					PhotonNetwork.RPC(other.transform.root.GetComponent<PhotonView>(), "bang", PhotonTargets.All, false, payload);
 					Debug.LogError("6");
 					return;
 				}
@@ -98,13 +98,13 @@ public class CheckPoint : MonoBehaviour
 				if (other.transform.GetComponent<MP_Sync>().isBot)
 				{
 					Debug.LogError("10");
-					int[] array3 = new int[2] { other.transform.root.GetComponent<PhotonView>().viewID, 0 };
+					int[] payload = new int[2] { other.transform.root.GetComponent<PhotonView>().viewID, 0 };
 					if (EndArea)
 					{
-						array3[1] = 1;
+						payload[1] = 1;
 						if ((bool)MP_Mode.instance)
 						{
-							PhotonNetwork.RPC(other.transform.root.GetComponent<PhotonView>(), "bang", PhotonTargets.All, false, array3);
+							PhotonNetwork.RPC(other.transform.root.GetComponent<PhotonView>(), "bang", PhotonTargets.All, false, payload);
 						}
 						if ((bool)MP_Mode.instance)
 						{
@@ -114,8 +114,8 @@ public class CheckPoint : MonoBehaviour
 					}
 					else if (Fall)
 					{
-						array3[1] = 3;
-						PhotonNetwork.RPC(other.transform.root.GetComponent<PhotonView>(), "bang", PhotonTargets.All, false, array3);
+						payload[1] = 3;
+						PhotonNetwork.RPC(other.transform.root.GetComponent<PhotonView>(), "bang", PhotonTargets.All, false, payload);
 						Debug.LogError("12");
 					}
 					else if (!Fall)
@@ -138,8 +138,8 @@ public class CheckPoint : MonoBehaviour
 				if (LevelController.instance.countCrash == 0)
 				{
 					Debug.Log("EndNoCrash");
-					int value = ObscuredPrefs.GetInt(SceneManager.GetActiveScene().name + "EndTaskprogress", 0);
-					ObscuredPrefs.SetInt(SceneManager.GetActiveScene().name + "EndTaskprogress", value + 1);
+					int progress = ObscuredPrefs.GetInt(SceneManager.GetActiveScene().name + "EndTaskprogress", 0);
+					ObscuredPrefs.SetInt(SceneManager.GetActiveScene().name + "EndTaskprogress", progress + 1);
 					ObscuredPrefs.Save();
 				}
 				UI_Controller.instance.EndFuel();

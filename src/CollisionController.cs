@@ -22,12 +22,12 @@ public class CollisionController : MonoBehaviour
 		s1.GetComponent<MeshRenderer>().enabled = false;
 		s2.GetComponent<MeshRenderer>().enabled = false;
 		// Every other sphereContr in the scene is destroyed, so only s1 and s2 remain.
-		sphereContr[] array = Object.FindObjectsOfType<sphereContr>();
-		foreach (sphereContr sphereContr in array)
+		sphereContr[] spheres = Object.FindObjectsOfType<sphereContr>();
+		foreach (sphereContr sphere in spheres)
 		{
-			if (sphereContr.gameObject != s1.gameObject && sphereContr.gameObject != s2.gameObject)
+			if (sphere.gameObject != s1.gameObject && sphere.gameObject != s2.gameObject)
 			{
-				Object.Destroy(sphereContr.gameObject);
+				Object.Destroy(sphere.gameObject);
 			}
 		}
 	}

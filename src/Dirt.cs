@@ -10,10 +10,10 @@ public class Dirt : MonoBehaviour
 	/// </summary>
 	private void OnTriggerStay(Collider other)
 	{
-		WheelCollider component = other.gameObject.GetComponent<WheelCollider>();
-		if ((bool)component)
+		WheelCollider wheel = other.gameObject.GetComponent<WheelCollider>();
+		if ((bool)wheel)
 		{
-			component.forwardFriction = v;
+			wheel.forwardFriction = v;
 		}
 	}
 

@@ -16,10 +16,10 @@ public class FuelController : MonoBehaviour
 				base.gameObject.SetActive(false);
 				return;
 			}
-			int value = ObscuredPrefs.GetInt("fuelTaskprogress", 0);
+			int progress = ObscuredPrefs.GetInt("fuelTaskprogress", 0);
 			// The task progress grows by the amount of fuel missing before the refill. For
 			// example, fuelMax 100 with fuel 37.6 adds 62.
-			ObscuredPrefs.SetInt("fuelTaskprogress", value + (int)(RCC_CarControllerV3.instance.fuelMax - RCC_CarControllerV3.instance.fuel));
+			ObscuredPrefs.SetInt("fuelTaskprogress", progress + (int)(RCC_CarControllerV3.instance.fuelMax - RCC_CarControllerV3.instance.fuel));
 			ObscuredPrefs.Save();
 			if ((bool)AudioController.instance)
 			{
@@ -33,8 +33,8 @@ public class FuelController : MonoBehaviour
 			// fuelMax.
 			RCC_CarControllerV3.instance.fuel = CarSettings.instance.fuelMax;
 			// The effect spawns offset from the pickup and is destroyed after 2 seconds.
-			GameObject obj = Object.Instantiate(fullFuel, new Vector3(base.transform.position.x + 1.5f, base.transform.position.y + 2f, base.transform.position.z - 3f), default(Quaternion));
-			Object.Destroy(obj, 2f);
+			GameObject effect = Object.Instantiate(fullFuel, new Vector3(base.transform.position.x + 1.5f, base.transform.position.y + 2f, base.transform.position.z - 3f), default(Quaternion));
+			Object.Destroy(effect, 2f);
 			base.gameObject.SetActive(false);
 		}
 	}

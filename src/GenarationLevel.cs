@@ -51,35 +51,35 @@ public class GenarationLevel : MonoBehaviour
 	{
 		// Every third index (0, 3, 6 …) always uses block 11, so blocks must hold at least 12
 		// entries.
-		int num = Random.Range(0, blocks.Length);
+		int index = Random.Range(0, blocks.Length);
 		if (i % 3 == 0)
 		{
-			num = 11;
+			index = 11;
 		}
-		GameObject gameObject;
+		GameObject block;
 		// Block number 50 is the finish block.
 		if (countBlock != 50)
 		{
-			gameObject = Object.Instantiate(blocks[num].gameObject);
+			block = Object.Instantiate(blocks[index].gameObject);
 		}
 		else
 		{
-			gameObject = Object.Instantiate(finish.gameObject);
+			block = Object.Instantiate(finish.gameObject);
 		}
-		currBlocks.Add(gameObject);
+		currBlocks.Add(block);
 		// y is the offset from the block's left point to its origin. Adding it places the left
 		// point at the previous block's right height.
-		float y = (0f - gameObject.GetComponent<Block>().pointLeft.position.y) + gameObject.transform.position.y;
+		float y = (0f - block.GetComponent<Block>().pointLeft.position.y) + block.transform.position.y;
 		if (i == 0)
 		{
-			gameObject.transform.position = new Vector3(100 + 100 * i, baseY + y, 0f);
+			block.transform.position = new Vector3(100 + 100 * i, baseY + y, 0f);
 		}
 		else
 		{
-			gameObject.transform.position = new Vector3(100 + 100 * i, pointRight.position.y + y, 0f);
+			block.transform.position = new Vector3(100 + 100 * i, pointRight.position.y + y, 0f);
 		}
-		pointLeft = gameObject.GetComponent<Block>().pointLeft;
-		pointRight = gameObject.GetComponent<Block>().pointRight;
+		pointLeft = block.GetComponent<Block>().pointLeft;
+		pointRight = block.GetComponent<Block>().pointRight;
 	}
 
 	public void FixedUpdate()

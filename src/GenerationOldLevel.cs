@@ -55,35 +55,35 @@ public class GenerationOldLevel : MonoBehaviour
 
 	private void SetBlock(int i)
 	{
-		int num = Random.Range(0, blocks.Length);
+		int index = Random.Range(0, blocks.Length);
 		if (i % 3 == 0)
 		{
 			// Every third index always uses block 6, so blocks must hold at least 7 entries.
-			num = 6;
+			index = 6;
 		}
-		GameObject gameObject;
+		GameObject block;
 		// Block number 30 is the finish block.
 		if (countBlock != 30)
 		{
-			gameObject = Object.Instantiate(blocks[num].gameObject);
+			block = Object.Instantiate(blocks[index].gameObject);
 		}
 		else
 		{
-			gameObject = Object.Instantiate(finish.gameObject);
+			block = Object.Instantiate(finish.gameObject);
 		}
-		currBlocks.Add(gameObject);
-		float y = (0f - gameObject.GetComponent<Block>().pointLeft.position.y) + gameObject.transform.position.y;
+		currBlocks.Add(block);
+		float y = (0f - block.GetComponent<Block>().pointLeft.position.y) + block.transform.position.y;
 		if (i == 0)
 		{
-			gameObject.transform.position = new Vector3(baseX, baseY + y, baseZ);
+			block.transform.position = new Vector3(baseX, baseY + y, baseZ);
 		}
 		else
 		{
 			// Block i is placed at baseX + 100·i, so block 0 sits at the starting point itself.
-			gameObject.transform.position = new Vector3(baseX + 100 * i, pointRight.position.y + y, baseZ);
+			block.transform.position = new Vector3(baseX + 100 * i, pointRight.position.y + y, baseZ);
 		}
-		pointLeft = gameObject.GetComponent<Block>().pointLeft;
-		pointRight = gameObject.GetComponent<Block>().pointRight;
+		pointLeft = block.GetComponent<Block>().pointLeft;
+		pointRight = block.GetComponent<Block>().pointRight;
 	}
 
 	public void FixedUpdate()

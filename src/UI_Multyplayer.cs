@@ -30,17 +30,17 @@ public class UI_Multyplayer : MonoBehaviour {
 		countTicketsText.text = string.Empty + countTickets;
 		GetStatusTickets ();
 
-		bool a = true;
+		bool unlocked = true;
 		// Multiplayer unlocks at 3000 experience; below that the not-ready panels show instead of
 		// the price panel.
 		if (ObscuredPrefs.GetInt ("exp", 0) < 3000) {
-			a = false;
+			unlocked = false;
 		}
 		foreach (GameObject g in notReady) {
-			g.SetActive (!a);
+			g.SetActive (!unlocked);
 		}
 
-		panelPrice.SetActive (a);
+		panelPrice.SetActive (unlocked);
 	}
 
 	public void JoinRoom()
