@@ -12,7 +12,7 @@ public class LevelTests : GameTest
 	static Block[] Blocks() => UnityEngine.Object.FindObjectsOfType<Block>().OrderBy(b => b.transform.position.x).ToArray();
 
 	[Fact]
-	public void Job16_DrivingAndHud()
+	public void DrivingAndHud()
 	{
 		Scene("level_1");
 		RCC_CarControllerV3 car = Go("player").GetComponent<RCC_CarControllerV3>();
@@ -31,7 +31,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job17_OutOfFuel()
+	public void OutOfFuel()
 	{
 		Scene("level_1");
 		Run("press gas", "wait 63");
@@ -49,7 +49,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job18_Checkpoints()
+	public void Checkpoints()
 	{
 		Scene("level_1");
 		Run("touch checkpoint player", "touch fall player");
@@ -63,7 +63,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job19_FuelCans()
+	public void FuelCans()
 	{
 		Scene("level_1");
 		RCC_CarControllerV3 car = Go("player").GetComponent<RCC_CarControllerV3>();
@@ -77,7 +77,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job20_ResultScreen()
+	public void ResultScreen()
 	{
 		Scene("level_1");
 		Run("touch checkpoint player", "touch fuel1 player", "press gas", "wait 2", "touch fall player");
@@ -97,7 +97,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job21_Pause()
+	public void Pause()
 	{
 		Scene("level_1");
 		RCC_CarControllerV3 car = Go("player").GetComponent<RCC_CarControllerV3>();
@@ -114,7 +114,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job22_Winch()
+	public void Winch()
 	{
 		Scene("level_1");
 		Winch w = Go("player").GetComponent<Winch>();
@@ -135,7 +135,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job23_GeneratedTracks()
+	public void GeneratedTracks()
 	{
 		Scene("level_4");
 		Assert.Equal(new[] { 100f, 200f, 300f }, Blocks().Select(b => b.transform.position.x));
@@ -147,7 +147,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job24_BreakableProps()
+	public void BreakableProps()
 	{
 		Scene("level_1");
 		DestController d = Go("prop").GetComponent<DestController>();
@@ -166,7 +166,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job25_Dirt()
+	public void Dirt()
 	{
 		Scene("level_1");
 		Run("touch dirt wheelFR");
@@ -175,7 +175,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job26_Weather()
+	public void Weather()
 	{
 		Scene("level_1");
 		Assert.Equal("skySunny", RenderSettings.skybox.name);
@@ -194,7 +194,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job27_CollisionSpheres()
+	public void CollisionSpheres()
 	{
 		Scene("level_1");
 		Assert.Equal(new Vector3(10, 2, 0), Go("sphere1").transform.position);
@@ -206,7 +206,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job28_CameraDepth()
+	public void CameraDepth()
 	{
 		Scene("level_1");
 		Assert.Equal(DepthTextureMode.Depth, Go("Camera").GetComponent<Camera>().depthTextureMode);

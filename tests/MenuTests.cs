@@ -21,7 +21,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job01_Boot()
+	public void BootOpensMenu()
 	{
 		Boot();
 		Assert.Equal("menu", SceneManager.GetActiveScene().name);
@@ -29,7 +29,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job02_Garage()
+	public void Garage()
 	{
 		Set("money", 1234, "exp", 50, "record", 300, "sumDist", 900, "openMenu", 3, "currenCar", 1, "speed1", 2);
 		Boot();
@@ -42,7 +42,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job03_Upgrades()
+	public void Upgrades()
 	{
 		Set("money", 10000);
 		Boot();
@@ -58,7 +58,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job04_ColourWindow()
+	public void ColourWindow()
 	{
 		Boot();
 		Run("click UI UI_Garage_controller.OpenWinUpgrade color");
@@ -66,7 +66,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job05_LevelChoice()
+	public void LevelChoice()
 	{
 		Set("money", 5000, "exp", 40, "recordlevel_1", 150, "currenCar", 1);
 		Boot();
@@ -87,7 +87,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job06_LootBoxes()
+	public void LootBoxes()
 	{
 		Boot();
 		Assert.Equal("2", Text("LootBox/keys"));
@@ -107,7 +107,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job07_FreeMoney()
+	public void FreeMoney()
 	{
 		Set("money", 100);
 		Boot();
@@ -117,7 +117,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job08_DisksAndTires()
+	public void DisksAndTires()
 	{
 		Set("money", 5000);
 		Boot();
@@ -135,7 +135,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job09_Purchases()
+	public void Purchases()
 	{
 		Set("money", 100);
 		Boot();
@@ -146,7 +146,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job10_Language()
+	public void Language()
 	{
 		Boot();
 		Run("click UI UI_Garage_controller.OpenWinUpgrade speed");
@@ -159,7 +159,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job11_SignIn()
+	public void SignIn()
 	{
 		Boot();
 		Run("click UI UI_Garage_controller.SignIn");
@@ -171,7 +171,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job12_LinksAndExit()
+	public void LinksAndExit()
 	{
 		Boot();
 		string o = Run("click UI UI_Garage_controller.Rate", "click UI UI_Garage_controller.OurGames", "click UI UI_Garage_controller.OpenSocial vk",
@@ -189,7 +189,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job13_Settings()
+	public void Settings()
 	{
 		Screen.width = 1920;
 		Screen.height = 1080;
@@ -205,7 +205,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job14_ReturnReminders()
+	public void ReturnReminders()
 	{
 		NotificationManager.Scheduled.Clear();
 		NotificationManager.Scheduled[111111] = new NotificationParams { Id = 111111 };
@@ -219,7 +219,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job15_IconPreview()
+	public void IconPreview()
 	{
 		Boot();
 		Assert.Equal(4, Go("IconPreview").transform.childCount);
@@ -227,7 +227,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job29_MultiplayerMenu()
+	public void MultiplayerMenu()
 	{
 		Set("exp", 5000);
 		Boot();

@@ -20,7 +20,7 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
-	public void Job30_RaceAgainstBot()
+	public void RaceAgainstBot()
 	{
 		Connect();
 		Assert.True(PhotonNetwork.inRoom && Shown("waitPlayer"));
@@ -41,7 +41,7 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
-	public void Job31_AfterTheRace()
+	public void AfterTheRace()
 	{
 		Connect("59");
 		Run("touch endArea player", "touch endArea bot", "click UI UI_Controller.MP_DoubleReward", "click UI UI_Controller.MP_GetTicket");
@@ -63,7 +63,7 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
-	public void Job32_CrashesInRace()
+	public void CrashesInRace()
 	{
 		Connect("59");
 		Run("press gas", "touch checkpoint player", "touch fall player");
@@ -80,7 +80,7 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
-	public void Job33_SecondPlayer()
+	public void SecondPlayer()
 	{
 		Connect();
 		Raise(1, "Ready");
